@@ -18,7 +18,7 @@ namespace ESRI.ArcGIS.Carto
     {
         void New(string sDocument);
         void ReplaceContents(IMxdContents pObject);
-        void Save(bool bUseRelativePaths, bool bCreateThumnbail);
+        void Save(bool bUseRelativePaths, bool bCreateThumbnail);
         void Close();
     }
 
@@ -53,7 +53,7 @@ namespace ESRI.ArcGIS.Carto
             m_map = (MapClass)pObject;
         }
 
-        public void Save(bool bUseRelativePaths, bool bCreateThumnbail)
+        public void Save(bool bUseRelativePaths, bool bCreateThumbnail)
         {
             File.WriteAllBytes(m_path, m_map.m_contents);
         }

@@ -1,10 +1,9 @@
-// Stand-in for ArcGIS geodatabase tables, rows, cursors and query definitions over a SQLite file.
-// A cursor reads its rows when it opens, so that rows may be updated, deleted and columns dropped while
+// Stand-in for ArcGIS geodatabase tables over a SQLite file (rows, cursors and query definitions are
+// in SqliteRow.cs). A cursor reads its rows when it opens, so that rows may be updated, deleted and columns dropped while
 // it is open. Types map both ways: OID = INTEGER PRIMARY KEY, Integer = INTEGER, SmallInteger = SMALLINT,
 // Double = DOUBLE, String = VARCHAR(length), Date = DATETIME, Blob = BLOB.
 using System;
 using System.Collections.Generic;
-using ESRI.ArcGIS.esriSystem;
 using Microsoft.Data.Sqlite;
 
 namespace ESRI.ArcGIS.Geodatabase
@@ -84,7 +83,8 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public ICursor Search(IQueryFilter QueryFilter, bool Recycling)
         {
-            return new SqliteCursor(this, Fields, Rows(Where(QueryFilter)));
+            IFields pFields = Fields;
+            return new SqliteCursor(this, pFields, Rows(pFields, Where(QueryFilter)));
         }
 
         public ICursor Update(IQueryFilter QueryFilter, bool Recycling)
@@ -112,7 +112,7 @@ namespace ESRI.ArcGIS.Geodatabase
             using (SqliteCommand command = m_workspace.Command("INSERT INTO " + SqliteWorkspace.Quote(m_name) + " DEFAULT VALUES RETURNING rowid"))
             {
                 long oid = (long)command.ExecuteScalar();
-                return Rows(" WHERE rowid = " + oid)[0];
+                return Rows(Fields, " WHERE rowid = " + oid)[0];
             }
         }
 
@@ -149,9 +149,8 @@ namespace ESRI.ArcGIS.Geodatabase
             return " WHERE " + pQueryFilter.WhereClause;
         }
 
-        private List<SqliteRow> Rows(string strWhere)
+        private List<SqliteRow> Rows(IFields pFields, string strWhere)
         {
-            IFields pFields = Fields;
             List<SqliteRow> rows = new List<SqliteRow>();
             using (SqliteCommand command = m_workspace.Command("SELECT rowid, * FROM " + SqliteWorkspace.Quote(m_name) + strWhere))
             using (SqliteDataReader reader = command.ExecuteReader())
