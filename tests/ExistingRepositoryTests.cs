@@ -132,8 +132,9 @@ namespace JTXDatabaseUpgrade.Tests
         public void JobsGetRepositoryJobIDs()
         {
             using (Repository repository = new Repository(
-                "CREATE TABLE JTX_JOBS (OBJECTID INTEGER PRIMARY KEY, JOB_ID INTEGER, PARENT_JOB INTEGER, JOB_ID2 VARCHAR(500));" +
-                "INSERT INTO JTX_JOBS (JOB_ID, PARENT_JOB, JOB_ID2) VALUES (5, NULL, NULL), (6, 5, NULL), (7, NULL, 'Other_7');"))
+                "CREATE TABLE JTX_JOBS (OBJECTID INTEGER PRIMARY KEY, JOB_ID INTEGER, PARENT_JOB INTEGER, JOB_ID2 VARCHAR(500), PARENT_JOB_ID2 VARCHAR(500));" +
+                "INSERT INTO JTX_JOBS (JOB_ID, PARENT_JOB, JOB_ID2, PARENT_JOB_ID2) VALUES (5, NULL, NULL, NULL), (6, 5, NULL, NULL), " +
+                "(7, NULL, 'Other_7', NULL), (8, 7, 'Other_8', 'Other_7');"))
             {
                 Assert.True(repository.Upgrade());
 
@@ -141,7 +142,8 @@ namespace JTXDatabaseUpgrade.Tests
                     {
                         new object[] { "TestRepo_5", null },
                         new object[] { "TestRepo_6", "TestRepo_5" },
-                        new object[] { "Other_7", null }
+                        new object[] { "Other_7", null },
+                        new object[] { "Other_8", "Other_7" }
                     },
                     repository.Rows("SELECT JOB_ID2, PARENT_JOB_ID2 FROM JTX_JOBS ORDER BY JOB_ID"));
             }

@@ -1988,9 +1988,14 @@ namespace ESRI.ArcGIS.JTX.Utilities
             count = 0;
             while ((pR = ipC.NextRow()) != null)
             {
-                count++;
                 int oidToFind = (int)(pR.get_Value(parentJobIDIdx));
+                if (!jobIDLookup.ContainsKey(oidToFind))
+                {
+                    // the parent got no new JobID2 in this run: keep the child's ParentJobID2
+                    continue;
+                }
 
+                count++;
                 string newParentJobID2 = (string)jobIDLookup[oidToFind];
                 pR.set_Value(parentJobID2Idx, newParentJobID2);
                 pR.Store();
