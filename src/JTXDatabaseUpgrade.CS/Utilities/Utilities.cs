@@ -688,9 +688,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
             }
 
             Marshal.ReleaseComObject(ipPrivCur);
-            Marshal.ReleaseComObject(pGroupTable);
+            Marshal.ReleaseComObject(ipGroupCur);
             ipPrivCur = null;
-            pGroupTable = null;
+            ipGroupCur = null;
 
             // Update the PrivXRef table
             IQueryFilter pQF = new QueryFilterClass();
