@@ -1305,7 +1305,10 @@ namespace ESRI.ArcGIS.JTX.Utilities
             }
             finally
             {
-                Marshal.ReleaseComObject(pQueryCursor);
+                if (pQueryCursor != null)
+                {
+                    Marshal.ReleaseComObject(pQueryCursor);
+                }
             }
 
             return false;
@@ -1494,7 +1497,10 @@ namespace ESRI.ArcGIS.JTX.Utilities
             }
             finally
             {
-                Marshal.ReleaseComObject(pQueryCursor);
+                if (pQueryCursor != null)
+                {
+                    Marshal.ReleaseComObject(pQueryCursor);
+                }
             }
 
             if (pCurrentRow == null)
