@@ -78,7 +78,7 @@ namespace JTXDatabaseUpgrade.Tests
         public void NamedUsersGetALoginEach()
         {
             using (Repository repository = new Repository(ConnInfoTable + InsertConnInfo + "('alice', @p0), ('bob', @p1);",
-                ConnFile("gisserver", "data.db", "alice_db", "a1", "DBMS"), ConnFile("gisserver", "data.db", "bob_db", "b2", "DBMS")))
+                ConnFile("gisserver", "data.db", "alice_db", "a1", "DBMS"), ConnFile("gisserver", "data.db", "", "", "OSA")))
             {
                 Assert.True(repository.Upgrade());
 
@@ -87,7 +87,7 @@ namespace JTXDatabaseUpgrade.Tests
                 Assert.Equal(new List<object[]>
                     {
                         new object[] { database[0], "alice", "alice_db", Convert.ToBase64String(Encoding.ASCII.GetBytes("a1")) },
-                        new object[] { database[0], "bob", "bob_db", Convert.ToBase64String(Encoding.ASCII.GetBytes("b2")) }
+                        new object[] { database[0], "bob", null, null }
                     },
                     repository.Rows("SELECT DB_ID, JTX_LOGIN, USERNAME, ENCODED_PASSWORD FROM JTX_LOGIN_INFO ORDER BY JTX_LOGIN"));
             }

@@ -2025,6 +2025,10 @@ namespace ESRI.ArcGIS.JTX.Utilities
             int encodedPasswordIdx = ipLoginsTable.FindField("ENCODED_PASSWORD");
             while ((pR = ipC.NextRow()) != null)
             {
+                // a login without a password (e.g. OS authentication) has nothing to encode
+                if (pR.get_Value(passwordIdx) == DBNull.Value)
+                    continue;
+
                 IMemoryBlobStreamVariant passwordVariant = (IMemoryBlobStreamVariant)(pR.get_Value(passwordIdx));
                 object passwordArrayObj;
                 passwordVariant.ExportToVariant(out passwordArrayObj);
