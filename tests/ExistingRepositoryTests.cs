@@ -96,6 +96,20 @@ namespace JTXDatabaseUpgrade.Tests
                 Assert.Equal(new[] { "1 EXTPROPTAB=Job Details", "1 LINKPROPTAB=Linked Properties", "2 EXTPROPTAB=Job Details", "2 LINKPROPTAB=Linked Properties" },
                     repository.Rows("SELECT JOB_TYPE_ID || ' ' || PROP_NAME || '=' || VALUE FROM JTX_JOB_TYPE_PROPERTIES ORDER BY 1").ConvertAll(row => row[0]));
             }
+
+            // a repository that only had EXTPROPTAB, upgraded twice: the job type gets it once
+            using (Repository repository = new Repository(
+                "CREATE TABLE JTX_JOB_TYPES (OBJECTID INTEGER PRIMARY KEY, JOB_TYPE_ID INTEGER, JOB_TYPE_NAME VARCHAR(100));" +
+                "INSERT INTO JTX_JOB_TYPES (JOB_TYPE_ID, JOB_TYPE_NAME) VALUES (1, 'Edit');" +
+                "CREATE TABLE JTX_PROPERTIES (OBJECTID INTEGER PRIMARY KEY, PROP_NAME VARCHAR(50), VALUE VARCHAR(250));" +
+                "INSERT INTO JTX_PROPERTIES (PROP_NAME, VALUE) VALUES ('EXTPROPTAB', 'Job Details');"))
+            {
+                Assert.True(repository.Upgrade());
+                Assert.True(repository.Upgrade());
+
+                Assert.Equal(new[] { "1 EXTPROPTAB=Job Details", "1 LINKPROPTAB=Linked Properties" },
+                    repository.Rows("SELECT JOB_TYPE_ID || ' ' || PROP_NAME || '=' || VALUE FROM JTX_JOB_TYPE_PROPERTIES ORDER BY 1").ConvertAll(row => row[0]));
+            }
         }
 
         [Fact]

@@ -989,8 +989,10 @@ namespace ESRI.ArcGIS.JTX.Utilities
 
                     if (propToVal.Count == 0)
                     {
-                        propToVal.Add("EXTPROPTAB", "Extended Properties");
-                        propToVal.Add("LINKPROPTAB", "Linked Properties");
+                        if (!valueExists)
+                            propToVal.Add("EXTPROPTAB", "Extended Properties");
+                        if (!linkExists)
+                            propToVal.Add("LINKPROPTAB", "Linked Properties");
                     }
 
                     ICursor pInsCursor = ipJTPropTable.Insert(true);
