@@ -780,7 +780,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
 
     Dictionary<string, ITable> BuildTables(IWorkspace ipWorkspace, string strConfigKeyword)
     {
-      Dictionary<string, ITable> m_tableMap = new Dictionary<string, ITable>();
+      Dictionary<string, ITable> tableMap = new Dictionary<string, ITable>();
 
       //Add tables
       foreach (string strTableName in Constants.JTX_SYSTEM_TABLES)
@@ -791,14 +791,14 @@ namespace ESRI.ArcGIS.JTX.Utilities
         ITable ipTable = Utilities.AddTable(ipWorkspace, strTableName, strConfigKeyword);
         if (ipTable != null)
         {
-          m_tableMap.Add(strTableName, ipTable);
+          tableMap.Add(strTableName, ipTable);
         }
         else
         {
           Utilities.LogMessage("Unable to access or create table " + strTableName + ".  Ending schema build...");
         }
       }
-      return m_tableMap;
+      return tableMap;
     }
 
     public bool UpgradeDatabase(IWorkspace pWS, string strConfigKeyword, string strLogFile, string strRepositoryName)
