@@ -497,17 +497,17 @@ namespace ESRI.ArcGIS.JTX.Utilities
 
             for (int i = 0; i < wsObject.Logins.Count; ++i)
             {
-                IRow pRow2 = loginInfoTable.CreateRow();
-                pRow2.set_Value(loginInfoTable.FindField("DB_ID"), wsObject.ID);
-                pRow2.set_Value(loginInfoTable.FindField("JTX_LOGIN"), wsObject.Logins[i].JTXUserName);
+                IRow pLoginRow = loginInfoTable.CreateRow();
+                pLoginRow.set_Value(loginInfoTable.FindField("DB_ID"), wsObject.ID);
+                pLoginRow.set_Value(loginInfoTable.FindField("JTX_LOGIN"), wsObject.Logins[i].JTXUserName);
 
                 if (!String.IsNullOrEmpty(wsObject.Logins[i].UserName))
-                    pRow2.set_Value(loginInfoTable.FindField("USERNAME"), wsObject.Logins[i].UserName);
+                    pLoginRow.set_Value(loginInfoTable.FindField("USERNAME"), wsObject.Logins[i].UserName);
 
                 if (!String.IsNullOrEmpty(wsObject.Logins[i].Password))
-                    pRow2.set_Value(loginInfoTable.FindField("PASSWORD"), jtxBlobHelper.StringToStream2(wsObject.Logins[i].Password, false));
+                    pLoginRow.set_Value(loginInfoTable.FindField("PASSWORD"), jtxBlobHelper.StringToStream2(wsObject.Logins[i].Password, false));
 
-                pRow2.Store();
+                pLoginRow.Store();
             }
         }
   
@@ -1568,7 +1568,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
 
             // fields in JOBTYPEMAPS
             string jt_mapView_mxdFieldName = "MAP_DOC";
-            int bt_mapView_mxdFieldIdx = ipJobTypeMapTable.FindField(jt_mapView_mxdFieldName);
+            int jt_mapView_mxdFieldIdx = ipJobTypeMapTable.FindField(jt_mapView_mxdFieldName);
 
             // properties..
             int properties_nameIdx = ipPropertiesTable.FindField(Constants.FIELD_JTX_PROPERTIES_PROP_NAME);
@@ -1616,7 +1616,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 jtx_map_row.set_Value(jtx_map_DescIdx, mapDescription);
 
                 // write the map doc..
-                object oMap = pR.get_Value(bt_mapView_mxdFieldIdx);
+                object oMap = pR.get_Value(jt_mapView_mxdFieldIdx);
                 
                 if (oMap is IMemoryBlobStream)
                 {
@@ -1651,10 +1651,10 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 jtx_map_row.Store();
 
                 // add the properties table entry
-                IRow pRowBuffer = ipPropertiesTable.CreateRow();
-                pRowBuffer.set_Value(properties_nameIdx, "MAPVIEW_MAP_GUID");
-                pRowBuffer.set_Value(properties_valueIdx, guid);
-                pRowBuffer.Store();
+                IRow pPropertyRow = ipPropertiesTable.CreateRow();
+                pPropertyRow.set_Value(properties_nameIdx, "MAPVIEW_MAP_GUID");
+                pPropertyRow.set_Value(properties_valueIdx, guid);
+                pPropertyRow.Store();
 
                 // delete the map from JOBTYPEMAPS..
                 ipJobTypeMapTable.DeleteSearchedRows(pQF);
@@ -1768,11 +1768,11 @@ namespace ESRI.ArcGIS.JTX.Utilities
                                 IObjectStream os = new ObjectStreamClass();
                                 os.Stream = oJTAOIMap;
 
-                                IMap pMap2 = new MapClass();
-                                IPersistStream pMapPersist = (IPersistStream)pMap2;
+                                IMap pMap = new MapClass();
+                                IPersistStream pMapPersist = (IPersistStream)pMap;
                                 pMapPersist.Load(os);
 
-                                IMxdContents pMxdContents = (IMxdContents)pMap2;
+                                IMxdContents pMxdContents = (IMxdContents)pMap;
 
                                 string mapName = jobTypeName + "-AOI-Map";
                                 string mapNameMXD = mapName + ".mxd";
@@ -1849,18 +1849,18 @@ namespace ESRI.ArcGIS.JTX.Utilities
                                     string mapDescription = Properties.Resources.ImportedMapDescription;
 
                                     // update the old job type map..
-                                    IRow jtx_job_map_stuff = ipJTXMapTable.CreateRow();
-                                    jtx_job_map_stuff.set_Value(jtx_map_IDIdx, jtx_job_map_stuff.OID);
+                                    IRow jtx_job_map_row = ipJTXMapTable.CreateRow();
+                                    jtx_job_map_row.set_Value(jtx_map_IDIdx, jtx_job_map_row.OID);
                                     string mapName = jobTypeName + "-Job-Map";
-                                    jtx_job_map_stuff.set_Value(jtx_map_NameIdx, mapName);
-                                    jtx_job_map_stuff.set_Value(jtx_map_DescIdx, mapDescription);
-                                    jtx_job_map_stuff.set_Value(jtx_map_MXDIdx, pMapRow.get_Value(jt_mapDocFieldIdx));
-                                    jtx_job_map_stuff.set_Value(page_layout_only_Idx, pMapRow.get_Value(page_layout_only_idx));
+                                    jtx_job_map_row.set_Value(jtx_map_NameIdx, mapName);
+                                    jtx_job_map_row.set_Value(jtx_map_DescIdx, mapDescription);
+                                    jtx_job_map_row.set_Value(jtx_map_MXDIdx, pMapRow.get_Value(jt_mapDocFieldIdx));
+                                    jtx_job_map_row.set_Value(page_layout_only_Idx, pMapRow.get_Value(page_layout_only_idx));
                                     string jobMapGuid = Guid.NewGuid().ToString("B");
-                                    jtx_job_map_stuff.set_Value(jtx_map_GUIDIdx, jobMapGuid);
-                                    jtx_job_map_stuff.set_Value(jtx_map_ModifiedIdx, DateTime.Now);
+                                    jtx_job_map_row.set_Value(jtx_map_GUIDIdx, jobMapGuid);
+                                    jtx_job_map_row.set_Value(jtx_map_ModifiedIdx, DateTime.Now);
                                     // job types can only have one map attached to it..
-                                    jtx_job_map_stuff.Store();
+                                    jtx_job_map_row.Store();
 
                                     pR.set_Value(jt_jobMapGUIDIdx, jobMapGuid);
                                     pR.Store();
@@ -1955,12 +1955,12 @@ namespace ESRI.ArcGIS.JTX.Utilities
             int count = 0;
             while ((pR = ipC.NextRow()) != null)
             {
-                object joboa = pR.get_Value(jobIDIdx);
-                if (joboa is int)
+                object jobIDObj = pR.get_Value(jobIDIdx);
+                if (jobIDObj is int)
                 {
                     count++;
 
-                    int jobOID = (int)joboa;
+                    int jobOID = (int)jobIDObj;
 
                     string newJobID2 = strRepositoryName + "_" + jobOID;
                     pR.set_Value(jobID2Idx, newJobID2);
