@@ -133,7 +133,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
                             newField.Length = field.Length;
 
                             IField ipFieldToEdit = (IField)newField;
-                            IJTXSystemUtilities2 jtxUpgrader = new JTXUtilityClass() as IJTXSystemUtilities2;
+                            IJTXSystemUtilities2 jtxUpgrader = new JTXUtilityClass();
                             jtxUpgrader.UpgradeTableField(ipWS, ipTable, ipFieldToEdit, curField, ipLog);
                         }
                         else
@@ -263,7 +263,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
             LogMessage("Checking if DB has privileges...");
             try
             {
-                IFeatureWorkspace pWS = (IFeatureWorkspace)ipWorkspace as IFeatureWorkspace;
+                IFeatureWorkspace pWS = (IFeatureWorkspace)ipWorkspace;
                 IQueryDef pQD = pWS.CreateQueryDef();
                 pQD.Tables = Constants.JTX_TABLE_JTX_PRIVILEGES_TABLE;
                 pQD.SubFields = "*";
@@ -587,7 +587,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
             IPropertySet pPropSet = new PropertySetClass();
             IPersistStream pPersistStream = (IPersistStream)pPropSet;
 
-            pPersistStream.Load(blob as IStream);
+            pPersistStream.Load(blob);
 
             return pPropSet;
         }
@@ -846,7 +846,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
         {
             List<int> jtList = new List<int>();
 
-            IFeatureWorkspace pWS = (IFeatureWorkspace)ipWS as IFeatureWorkspace;
+            IFeatureWorkspace pWS = (IFeatureWorkspace)ipWS;
             IQueryDef pQD = pWS.CreateQueryDef();
             pQD.Tables = Constants.JTX_TABLE_JTX_JOB_TYPES_TABLE;
             pQD.SubFields = Constants.FIELD_JTX_JOB_TYPES_ID;
@@ -923,7 +923,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
             LogMessage("Updating the job type properties table...");
             try
             {
-                IFeatureWorkspace pWS = (IFeatureWorkspace)ipWS as IFeatureWorkspace;
+                IFeatureWorkspace pWS = (IFeatureWorkspace)ipWS;
                 IQueryDef pQD = pWS.CreateQueryDef();
                 pQD.Tables = Constants.JTX_TABLE_JTX_JOB_TYPE_PROPERTIES;
                 pQD.SubFields = Constants.FIELD_JTX_PROPERTIES_PROP_NAME;
