@@ -233,8 +233,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 {
                     IRow ipRow = ipTable.CreateRow();
 
-                    int nextRow = ipRow.OID;
-                    ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_ACTIVITY_TYPES_ID), nextRow);
+                    ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_ACTIVITY_TYPES_ID), ipRow.OID);
                     ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_ACTIVITY_TYPES_NAME), strActName);
                     ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_ACTIVITY_TYPES_DESCRIPTION), strActDescription);
                     ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_ACTIVITY_TYPES_MESSAGE), strActMessage);
@@ -607,8 +606,7 @@ namespace ESRI.ArcGIS.JTX.Utilities
             {
                 IRow ipRow = ipTable.CreateRow();
 
-                int nextRow = ipRow.OID;
-                ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_PRIVILEGES_PRIV_ID), nextRow);
+                ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_PRIVILEGES_PRIV_ID), ipRow.OID);
                 ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_PRIVILEGES_PRIV_NAME), strPrivName);
                 ipRow.set_Value(ipTable.FindField(Constants.FIELD_JTX_PRIVILEGES_PRIV_DESC), strPrivDescription);
                 ipRow.Store();
@@ -708,9 +706,6 @@ namespace ESRI.ArcGIS.JTX.Utilities
                     pUpdateCursor.DeleteRow();
                     continue;
                 }
-
-                privGuid = "";
-                groupGuid = "";
 
                 privGuid = dictPrivToGuid[privId];
                 groupGuid = dictGroupToGuid[groupId];
