@@ -1920,6 +1920,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 pR.Store();
             }
 
+            Marshal.ReleaseComObject(ipC);
+            ipC = null;
+
             LogMessage("PostInstallation: Finished copying data from old field of " + tableName + ", getting an exclusive lock..");
             ISchemaLock sL = (ISchemaLock)ipTable;
             sL.ChangeSchemaLock(esriSchemaLock.esriExclusiveSchemaLock);
@@ -1978,6 +1981,8 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 }
 
             }// end while..
+            Marshal.ReleaseComObject(ipC);
+            ipC = null;
             LogMessage("PostInstallation: Updated " + count + " jobs with new JobID2s in Jobs table, updating ParentJobID2s..");
 
             string parentJobID2FieldName = "PARENT_JOB_ID2";
@@ -2003,6 +2008,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 pR.set_Value(parentJobID2Idx, newParentJobID2);
                 pR.Store();
             }
+
+            Marshal.ReleaseComObject(ipC);
+            ipC = null;
 
             LogMessage("PostInstallation: Updated " + count + " jobs with new ParentJobID2s in Jobs table..");
         }
@@ -2042,6 +2050,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 pR.set_Value(encodedPasswordIdx, encodedPassword);
                 pR.Store();
             }
+
+            Marshal.ReleaseComObject(ipC);
+            ipC = null;
 
             LogMessage("Finished updating workspace logins to the new encoded_password field..");
         }
