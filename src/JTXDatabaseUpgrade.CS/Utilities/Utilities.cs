@@ -1861,6 +1861,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
                                     pR.Store();
                                     ipJobTypeMapTable.DeleteSearchedRows(pQF_mapdoc);
                                 }
+
+                                Marshal.ReleaseComObject(ipMapCursor);
+                                ipMapCursor = null;
                             }
                         }
                         catch (Exception map_exc) 
@@ -1872,6 +1875,8 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 }
             }// end while - go through all the job types..
 
+            Marshal.ReleaseComObject(ipC);
+            ipC = null;
             
             LogMessage("PostInstallation: Finished updating old JobType maps..");
         }
