@@ -1660,6 +1660,12 @@ namespace ESRI.ArcGIS.JTX.Utilities
             }
             finally
             {
+                if (ipC != null)
+                {
+                    Marshal.ReleaseComObject(ipC);
+                    ipC = null;
+                }
+
                 // delete the temp map doc file..
                 if (!String.IsNullOrEmpty(tempMapFile))
                     System.IO.File.Delete(tempMapFile);
