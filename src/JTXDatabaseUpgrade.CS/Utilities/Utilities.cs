@@ -1190,10 +1190,11 @@ namespace ESRI.ArcGIS.JTX.Utilities
             string strRepositoryName)
         {
             LogMessage("Updating the DB Schema table...");
+            ICursor pCursor = null;
             try
             {
 
-                ICursor pCursor = pDBSchemaTable.Search(null, false);
+                pCursor = pDBSchemaTable.Search(null, false);
                 IRow pCurRow = pCursor.NextRow();
 
                 if (pCurRow == null)
@@ -1234,6 +1235,14 @@ namespace ESRI.ArcGIS.JTX.Utilities
             {
                 LogMessage("Failed updating the DB Schema table: " + exc.Message);
                 return;
+            }
+            finally
+            {
+                if (pCursor != null)
+                {
+                    Marshal.ReleaseComObject(pCursor);
+                    pCursor = null;
+                }
             }
 
             LogMessage("Finished Updating the DB Schema table");
