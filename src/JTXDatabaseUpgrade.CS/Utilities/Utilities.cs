@@ -855,6 +855,9 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 jtList.Add((int)pR.get_Value(index));
             }
 
+            Marshal.ReleaseComObject(pC);
+            pC = null;
+
             return jtList;
         }
         #endregion
