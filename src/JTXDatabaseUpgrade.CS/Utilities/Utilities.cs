@@ -246,10 +246,10 @@ namespace ESRI.ArcGIS.JTX.Utilities
                 {
                     LogMessage("Activity " + strActName + " already exists");
                 }
-
-                Marshal.ReleaseComObject(ipC);
-                ipC = null;
             }
+
+            Marshal.ReleaseComObject(ipC);
+            ipC = null;
         }
 
         /// <summary>
